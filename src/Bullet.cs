@@ -69,7 +69,7 @@ public class Bullet : BulletBase, IPooledObject
             return;
         }
 
-        GameObject newExplosion = Instantiate(ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.ExplosionBullet));
+        GameObject newExplosion = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.ExplosionBullet);
         Vector2 pos = Random.insideUnitCircle * 0.05f;
         newExplosion.transform.position = collider.transform.position + new Vector3(pos.x, pos.y);
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// Enemy unit.
+/// </summary>
+public class EnemyView : UnitView
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// State of a lava tile.
+/// </summary>
+public enum LavaCaseState
+{
+    Intact,
+    Fractured,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Collections of resources.
+/// </summary>
+public enum ResourcesCollection
+{
+    Fight,
+}
