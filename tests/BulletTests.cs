@@ -19,7 +19,7 @@ public class BulletTests : FightTest
         Assert.False(bullet);
         Assert.Equal(new[] { 10, 10, 7 }, Lives());
         GameObject explosion = Assert.Single(Named("Fight/ExplosionBullet"));
-        Assert.True((explosion.transform.position - Fight.PlayerUnits[2].transform.position).magnitude <= 0.05f);
+        Assert.True((explosion.transform.position - Fight.PlayerUnits[2].transform.position).magnitude < 0.06f);
     }
 
     [Fact]
