@@ -12,7 +12,11 @@ public class PotionBoardItem : BaseBoardItem
         if (View == null)
         {
             // Falls back to a view found on this object or its children when none is assigned.
-            View = GetComponent<ActorViewStandAlone>() ?? GetComponentInChildren<ActorViewStandAlone>();
+            View = GetComponent<ActorViewStandAlone>();
+            if (View == null)
+            {
+                View = GetComponentInChildren<ActorViewStandAlone>();
+            }
         }
         View.PlayAction("Spawn", false);
         
