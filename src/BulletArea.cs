@@ -49,8 +49,8 @@ public class BulletArea : BulletBase
                 direction = Destination - heroView.transform.position;
                 float sqrDist = direction.sqrMagnitude;
 
-                // 0.04 is the squared radius, so heroes within about 0.2 units are hit.
-                if (sqrDist < 0.040000003f)
+                // The squared radius, so heroes within 0.2 units are hit.
+                if (sqrDist < 0.2f * 0.2f)
                 {
                     if (ForceDamage)
                     {
